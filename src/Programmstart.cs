@@ -76,7 +76,7 @@ namespace SpielzeitManager_3
 
             if(Directory.Exists("SpielzeitManager 3 - Stats"))
             {
-                string[] wortAufgebrochen = anwendungsPfad.Split(@"\".ToCharArray());
+                string[] wortAufgebrochen = anwendungsPfad.Split(@"\/".ToCharArray());
                 int anzahlWoerter = wortAufgebrochen.Count();
                 int anzahlLetzterchar = wortAufgebrochen[anzahlWoerter - 1].Count();
                 int anzahlgesamtChar = anwendungsPfad.Count();
@@ -91,6 +91,7 @@ namespace SpielzeitManager_3
             if (!File.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\PC-Steuerung\spielzeitmanager3Settings.ini"))
             {
                 io.INIErstellen("spielzeitmanager3Settings", "Version = " + programmVersion + ",autoUpdate = true,adminMode = false,design1,bgcolor1,platzhalter");      
+                shortcut.verknuepfungErstellen(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), anwendungsPfad);
             }
         }
 

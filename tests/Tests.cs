@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SpielzeitManager_3
+{
+    public class Tests
+    {
+        static string eigeneDateien = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+        static string ordner = eigeneDateien + "/PC-Steuerung/";
+        static string verknuepfung = eigeneDateien + "/Desktop/SpielzeitManager 3.lnk";
+
+        public Tests()
+        {
+            if (Directory.Exists(ordner))
+            {
+                Directory.Delete(ordner, true);
+            }
+            Directory.CreateDirectory(ordner);
+            File.Delete(verknuepfung);
+        }
+
+        [Fact]
+        public void ErsterStartSchreibtSettingsUndVerknuepfung()
+        {
+            new Programmstart().SettingsErstellen();
+            Assert.Equal("Version = SpielzeitManager v.3.0.0 (beta3).exe,autoUpdate = true,adminMode = false,design1,bgcolor1,platzhalter", File.ReadAllText(ordner + "spielzeitmanager3Settings.ini"));
+            Assert.Contains(Application.ExecutablePath, File.ReadAllText(verknuepfung));
+        }
+
+        [Fact]
+        public void VersionWirdAktualisiertUndFehlendeSettingsBleibenAus()
+        {
+            new Programmstart().ProgrammVersionAktualisieren();
+            Assert.False(File.Exists(ordner + "spielzeitmanager3Settings.ini"));
+            File.WriteAllText(ordner + "spielzeitmanager3Settings.ini", "Version = alt.exe,autoUpdate = false,adminMode = true,design2,bgcolor3,x");
+            new Programmstart().ProgrammVersionAktualisieren();
+            Assert.Equal("Version = SpielzeitManager v.3.0.0 (beta3).exe,autoUpdate = false,adminMode = true,design2,bgcolor3,x", File.ReadAllText(ordner + "spielzeitmanager3Settings.ini"));
+        }
+
+        // legt Statistiken von SpielzeitManager 2 an, importiert sie mit Ja und prüft die .sm3-Dateien;
+        // SpielB hat kein Enddatum
+        static void ImportMitJa(string statistiken)
+        {
+            File.WriteAllText(statistiken + "spielzeitmanagerListBoxAufstellung.ini", "SpielA,SpielB");
+            File.WriteAllText(statistiken + "SpielA.ini", "Anna");
+            File.WriteAllText(statistiken + "SpielADatum.ini", "01.02.2020 03.04.2020");
+            File.WriteAllText(statistiken + "SpielB.ini", "Ben");
+            File.WriteAllText(statistiken + "SpielBDatum.ini", "05.06.2021");
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                if (Application.OpenForms.Count > 0)
+                {
+                    Application.OpenForms[0].DialogResult = DialogResult.Yes;
+                }
+            };
+            timer.Start();
+            new Programmstart().SpielDatenImportieren();
+            timer.Stop();
+            Assert.Equal("Anna,01.02.2020,03.04.2020,", File.ReadAllText(statistiken + "SpielA.sm3.ini"));
+            Assert.Equal("Ben,05.06.2021,00.00.0000,", File.ReadAllText(statistiken + "SpielB.sm3.ini"));
+        }
+
+        [Fact]
+        public void AlteStatistikenWerdenImportiert()
+        {
+            ImportMitJa(ordner);
+        }
+
+        [Fact]
+        public void PortablerOrdnerHaeltDieStatistiken()
+        {
+            string programmOrdner = Path.GetDirectoryName(Application.ExecutablePath);
+            string statistiken = programmOrdner + "/SpielzeitManager 3 - Stats/";
+            string vorher = Environment.CurrentDirectory;
+            Directory.CreateDirectory(statistiken);
+            Environment.CurrentDirectory = programmOrdner;
+            try
+            {
+                ImportMitJa(statistiken);
+                Assert.False(File.Exists(ordner + "SpielA.sm3.ini"));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = vorher;
+                Directory.Delete(statistiken, true);
+            }
+        }
+    }
+}
