@@ -1,4 +1,7 @@
 #!/usr/bin/env bash
-# Startet das Programm aus seinem eigenen Ordner.
-cd "$(dirname "$0")/src/bin/Debug/net48"
-MONO_IOMAP=all mono "SpielzeitManager v.3.0.0 (beta3).exe"
+# Startet den Update-Server-Ersatz, dann das Programm aus seinem eigenen Ordner; beendet danach den Ersatz.
+cd "$(dirname "$0")"
+python3 stubs/updateserver.py 8080 &
+trap "kill $!" EXIT
+cd src/bin/Debug/net48
+MONO_IOMAP=all http_proxy=http://127.0.0.1:8080 mono "SpielzeitManager v.3.0.0 (beta3).exe"

@@ -11,6 +11,7 @@ namespace SpielzeitManager_3
             programmstart.SettingsErstellen();
             programmstart.ProgrammVersionAktualisieren();
             programmstart.SpielDatenImportieren();
+            programmstart.UpdateSuchen();
         }
     }
 }

@@ -146,5 +146,23 @@ namespace SpielzeitManager_3
                 }
             }
         }
+
+        // Nach Updates suchen, wo autoUpdate an ist und kein Update läuft
+        public void UpdateSuchen()
+        {
+            if (io.INIAuslesen("spielzeitmanager3Settings").Split(',').ElementAtOrDefault(1) == "autoUpdate = true" && !new Prozess().CheckIfAProcessIsRunning("updater"))
+            {
+                string meldung = update.NachNeueVersionSuchen();
+                if (!meldung.StartsWith("Es ist ein Update"))
+                {
+                    MessageBox.Show(meldung, "Update");
+                }
+                else if (MessageBox.Show(meldung + "\nMöchten Sie es installieren?", "Update", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                {
+                    update.UpdateInstallieren();
+                    Application.Run();
+                }
+            }
+        }
     }
 }

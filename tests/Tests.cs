@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
 using System.Windows.Forms;
 using Xunit;
 
@@ -89,6 +91,46 @@ namespace SpielzeitManager_3
                 Environment.CurrentDirectory = vorher;
                 Directory.Delete(statistiken, true);
             }
+        }
+
+        [Fact]
+        public void UpdatePruefungMeldetUpdateStandOderKeineVerbindung()
+        {
+            string serverText = eigeneDateien + "/server/downloads/updateinformationen/spielzeitmanagerV3.txt";
+            string neu = File.ReadAllText(serverText);
+            Assert.Equal("Es ist ein Update auf " + neu + " verfügbar!", new Update().NachNeueVersionSuchen());
+            File.WriteAllText(serverText, "SpielzeitManager v.3.0.0 (beta3).exe");
+            Assert.Equal("SpielzeitManager ist auf dem neuesten Stand!", new Update().NachNeueVersionSuchen());
+            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:1");
+            try
+            {
+                Assert.Equal("Es konnte keine Verbindung zum Server aufgebaut werden!", new Update().NachNeueVersionSuchen());
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = proxy;
+            }
+        }
+
+        [Fact]
+        public void UpdateInstallierenLaedtUndStartetDenUpdater()
+        {
+            Timer notausgang = new Timer { Interval = 10000 };
+            notausgang.Tick += (s, e) => Application.Exit();
+            notausgang.Start();
+            new Update().UpdateInstallieren();
+            Application.Run();
+            notausgang.Stop();
+            Assert.Equal(File.ReadAllBytes(eigeneDateien + "/server/downloads/Updater.exe"), File.ReadAllBytes(ordner + "updater.exe"));
+            Assert.Equal(Application.ExecutablePath, File.ReadAllText(ordner + "spielzeitmanager3updatetemp.ini"));
+        }
+
+        [Fact]
+        public void ProzessPruefung()
+        {
+            Assert.True(new Prozess().CheckIfAProcessIsRunning(Process.GetCurrentProcess().ProcessName));
+            Assert.False(new Prozess().CheckIfAProcessIsRunning("keinsolcherprozess"));
         }
     }
 }
