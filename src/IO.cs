@@ -9,7 +9,7 @@ namespace SpielzeitManager_3
         // Ordner der Statistiken: "SpielzeitManager 3 - Stats" neben dem Programm, sonst Eigene Dateien\PC-Steuerung
         private string Ordner()
         {
-            if (Directory.Exists("SpielzeitManager 3 - Stats"))
+            if (Directory.Exists(Path.GetDirectoryName(Application.ExecutablePath) + @"\SpielzeitManager 3 - Stats"))
             {
                 return Path.GetDirectoryName(Application.ExecutablePath) + @"\SpielzeitManager 3 - Stats\";
             }

@@ -74,7 +74,7 @@ namespace SpielzeitManager_3
         {
             programmVersion = version.GibVersionsnummer();
 
-            if(Directory.Exists("SpielzeitManager 3 - Stats"))
+            if(Directory.Exists(Path.GetDirectoryName(anwendungsPfad) + @"\SpielzeitManager 3 - Stats"))
             {
                 string[] wortAufgebrochen = anwendungsPfad.Split(@"\/".ToCharArray());
                 int anzahlWoerter = wortAufgebrochen.Count();
@@ -131,7 +131,15 @@ namespace SpielzeitManager_3
                     for (int i = 0; i < coutSpiele; i++)
                     {
                         string spieler = this.io.INIAuslesen(tempARRAY[i]);
-                        string datumTemp = this.io.INIAuslesen(tempARRAY[i] + "Datum").Substring(0, 10);
+                        string datumTemp;
+                        try
+                        {
+                            datumTemp = this.io.INIAuslesen(tempARRAY[i] + "Datum").Substring(0, 10);
+                        }
+                        catch
+                        {
+                            datumTemp = "00.00.0000";
+                        }
                         string endzeit;
                         try
                         {

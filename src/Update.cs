@@ -69,6 +69,10 @@ namespace SpielzeitManager_3
         {
             try
             {
+                if (e.Error != null || e.Cancelled)
+                {
+                    throw new WebException();
+                }
                 this.io.INIErstellen("spielzeitmanager3updatetemp", this.anwendungsPfad);
                 Process.Start(pfadEigeneDateien + @"\PC-Steuerung\updater.exe");
                 Application.Exit();
@@ -76,6 +80,7 @@ namespace SpielzeitManager_3
             catch
             {
                 MessageBox.Show("Verbindung zum Server unterbrochen! Probieren Sie es später erneut!", "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                Application.Exit();
             }
         }
     }

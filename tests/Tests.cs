@@ -80,7 +80,8 @@ namespace SpielzeitManager_3
             string statistiken = programmOrdner + "/SpielzeitManager 3 - Stats/";
             string vorher = Environment.CurrentDirectory;
             Directory.CreateDirectory(statistiken);
-            Environment.CurrentDirectory = programmOrdner;
+            // aus einem anderen Ordner gestartet, etwa über die Verknüpfung
+            Environment.CurrentDirectory = eigeneDateien;
             try
             {
                 ImportMitJa(statistiken);
@@ -116,14 +117,34 @@ namespace SpielzeitManager_3
         [Fact]
         public void UpdateInstallierenLaedtUndStartetDenUpdater()
         {
+            bool notausgangGenommen = false;
             Timer notausgang = new Timer { Interval = 10000 };
-            notausgang.Tick += (s, e) => Application.Exit();
+            notausgang.Tick += (s, e) =>
+            {
+                notausgangGenommen = true;
+                Application.Exit();
+            };
             notausgang.Start();
             new Update().UpdateInstallieren();
             Application.Run();
-            notausgang.Stop();
             Assert.Equal(File.ReadAllBytes(eigeneDateien + "/server/downloads/Updater.exe"), File.ReadAllBytes(ordner + "updater.exe"));
             Assert.Equal(Application.ExecutablePath, File.ReadAllText(ordner + "spielzeitmanager3updatetemp.ini"));
+            // ohne Updater auf dem Server: die Fehlermeldung wird mit OK beantwortet, dann endet das Programm
+            File.Delete(eigeneDateien + "/server/downloads/Updater.exe");
+            Timer ok = new Timer { Interval = 100 };
+            ok.Tick += (s, e) =>
+            {
+                if (Application.OpenForms.Count > 0)
+                {
+                    Application.OpenForms[0].DialogResult = DialogResult.OK;
+                }
+            };
+            ok.Start();
+            new Update().UpdateInstallieren();
+            Application.Run();
+            ok.Stop();
+            notausgang.Stop();
+            Assert.False(notausgangGenommen);
         }
 
         [Fact]
