@@ -43,6 +43,21 @@ namespace SpielzeitManager_3
             Assert.Equal("Version = SpielzeitManager v.3.0.0 (beta3).exe,autoUpdate = false,adminMode = true,design2,bgcolor3,x", File.ReadAllText(ordner + "spielzeitmanager3Settings.ini"));
         }
 
+        // beantwortet jede offene Meldung mit der Antwort, bis der Timer gestoppt wird
+        static Timer Antworten(DialogResult antwort)
+        {
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                if (Application.OpenForms.Count > 0)
+                {
+                    Application.OpenForms[0].DialogResult = antwort;
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
         // legt Statistiken von SpielzeitManager 2 an, importiert sie mit Ja und prüft die .sm3-Dateien;
         // SpielB hat kein Enddatum
         static void ImportMitJa(string statistiken)
@@ -52,15 +67,7 @@ namespace SpielzeitManager_3
             File.WriteAllText(statistiken + "SpielADatum.ini", "01.02.2020 03.04.2020");
             File.WriteAllText(statistiken + "SpielB.ini", "Ben");
             File.WriteAllText(statistiken + "SpielBDatum.ini", "05.06.2021");
-            Timer timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                if (Application.OpenForms.Count > 0)
-                {
-                    Application.OpenForms[0].DialogResult = DialogResult.Yes;
-                }
-            };
-            timer.Start();
+            Timer timer = Antworten(DialogResult.Yes);
             new Programmstart().SpielDatenImportieren();
             timer.Stop();
             Assert.Equal("Anna,01.02.2020,03.04.2020,", File.ReadAllText(statistiken + "SpielA.sm3.ini"));
@@ -131,15 +138,7 @@ namespace SpielzeitManager_3
             Assert.Equal(Application.ExecutablePath, File.ReadAllText(ordner + "spielzeitmanager3updatetemp.ini"));
             // ohne Updater auf dem Server: die Fehlermeldung wird mit OK beantwortet, dann endet das Programm
             File.Delete(eigeneDateien + "/server/downloads/Updater.exe");
-            Timer ok = new Timer { Interval = 100 };
-            ok.Tick += (s, e) =>
-            {
-                if (Application.OpenForms.Count > 0)
-                {
-                    Application.OpenForms[0].DialogResult = DialogResult.OK;
-                }
-            };
-            ok.Start();
+            Timer ok = Antworten(DialogResult.OK);
             new Update().UpdateInstallieren();
             Application.Run();
             ok.Stop();
