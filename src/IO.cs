@@ -9,11 +9,12 @@ namespace SpielzeitManager_3
         // Ordner der Statistiken: "SpielzeitManager 3 - Stats" neben dem Programm, sonst Eigene Dateien\PC-Steuerung
         private string Ordner()
         {
-            if (Directory.Exists(Path.GetDirectoryName(Application.ExecutablePath) + @"\SpielzeitManager 3 - Stats"))
+            string ordner = Path.GetDirectoryName(Application.ExecutablePath) + @"\SpielzeitManager 3 - Stats\";
+            if (Directory.Exists(ordner))
             {
-                return Path.GetDirectoryName(Application.ExecutablePath) + @"\SpielzeitManager 3 - Stats\";
+                return ordner;
             }
-            string ordner = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\PC-Steuerung\";
+            ordner = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\PC-Steuerung\";
             Directory.CreateDirectory(ordner);
             return ordner;
         }
