@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Startet den Update-Server-Ersatz, dann das Programm aus seinem eigenen Ordner; beendet danach den Ersatz.
 cd "$(dirname "$0")"
+mkdir -p ~/Desktop # unter Windows immer vorhanden
 python3 stubs/updateserver.py 8080 &
 trap "kill $!" EXIT
 cd src/bin/Debug/net48
