@@ -35,9 +35,9 @@ namespace SpielzeitManager_3
         {
             // Verknüpfung erstellen
             IWshRuntimeLibrary.WshShell wsh = new IWshRuntimeLibrary.WshShell();
-            string developmentShortcutPath = speicherOrt + programmName;
+            string verknuepfungsPfad = speicherOrt + programmName;
 
-            IWshRuntimeLibrary.IWshShortcut shortcut = (IWshRuntimeLibrary.IWshShortcut)wsh.CreateShortcut(developmentShortcutPath);
+            IWshRuntimeLibrary.IWshShortcut shortcut = (IWshRuntimeLibrary.IWshShortcut)wsh.CreateShortcut(verknuepfungsPfad);
             shortcut.Description = "SpielzeitManager v.3";
             shortcut.TargetPath = anwendungsPfad;
             shortcut.Save();
@@ -100,12 +100,12 @@ namespace SpielzeitManager_3
         {
             try
             {
-                string girausIst = io.INIAuslesen("spielzeitmanager3Settings");
-                string[] sp = girausIst.Split(",".ToCharArray());
+                string einstellungen = io.INIAuslesen("spielzeitmanager3Settings");
+                string[] werte = einstellungen.Split(",".ToCharArray());
 
-                if (sp[0] != ("Version = " + programmVersion))
+                if (werte[0] != ("Version = " + programmVersion))
                 {
-                    io.INIErstellen("spielzeitmanager3Settings", ("Version = " + programmVersion + "," + sp[1] + "," + sp[2] + "," + sp[3] + "," + sp[4] + "," + sp[5]));
+                    io.INIErstellen("spielzeitmanager3Settings", ("Version = " + programmVersion + "," + werte[1] + "," + werte[2] + "," + werte[3] + "," + werte[4] + "," + werte[5]));
                 }
             }
             catch
@@ -119,37 +119,37 @@ namespace SpielzeitManager_3
             // von SpielzeitManager 2 übernehmen
             if(File.Exists(pfadStats + "spielzeitmanagerListBoxAufstellung.ini") && !File.Exists(pfadStats + "spielzeitmanager3ListBoxAufstellung.ini"))
             {
-                DialogResult Result = MessageBox.Show("Es wurden Statistiken von 'SpielzeitManager 2' gefunden. \nMöchten Sie diese importieren?", "Importieren?", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
+                DialogResult ergebnis = MessageBox.Show("Es wurden Statistiken von 'SpielzeitManager 2' gefunden. \nMöchten Sie diese importieren?", "Importieren?", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 
-                if (Result == System.Windows.Forms.DialogResult.Yes)
+                if (ergebnis == DialogResult.Yes)
                 {
                     File.Copy((pfadStats + "spielzeitmanagerListBoxAufstellung.ini"), (pfadStats + "spielzeitmanager3ListBoxAufstellung.ini"));
-                    string ListBoxAufstellungAlt = this.io.INIAuslesen("spielzeitmanager3ListBoxAufstellung");
-                    string[] tempARRAY = ListBoxAufstellungAlt.Split(",".ToCharArray());
-                    int coutSpiele = tempARRAY.Count();
+                    string listBoxAufstellungAlt = this.io.INIAuslesen("spielzeitmanager3ListBoxAufstellung");
+                    string[] spiele = listBoxAufstellungAlt.Split(",".ToCharArray());
+                    int anzahlSpiele = spiele.Count();
 
-                    for (int i = 0; i < coutSpiele; i++)
+                    for (int i = 0; i < anzahlSpiele; i++)
                     {
-                        string spieler = this.io.INIAuslesen(tempARRAY[i]);
-                        string datumTemp;
+                        string spieler = this.io.INIAuslesen(spiele[i]);
+                        string datum;
                         try
                         {
-                            datumTemp = this.io.INIAuslesen(tempARRAY[i] + "Datum").Substring(0, 10);
+                            datum = this.io.INIAuslesen(spiele[i] + "Datum").Substring(0, 10);
                         }
                         catch
                         {
-                            datumTemp = "00.00.0000";
+                            datum = "00.00.0000";
                         }
                         string endzeit;
                         try
                         {
-                            endzeit = this.io.INIAuslesen(tempARRAY[i] + "Datum").Substring(11, 10);
+                            endzeit = this.io.INIAuslesen(spiele[i] + "Datum").Substring(11, 10);
                         }
                         catch
                         {
                             endzeit = "00.00.0000";
                         }
-                        io.INIErstellen(tempARRAY[i] + ".sm3", (spieler + "," + datumTemp + "," + endzeit + ","));
+                        io.INIErstellen(spiele[i] + ".sm3", (spieler + "," + datum + "," + endzeit + ","));
                     }
                 }
             }
