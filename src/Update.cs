@@ -62,7 +62,6 @@ namespace SpielzeitManager_3
                 File.Delete(pfadEigeneDateien + @"\PC-Steuerung\updater.exe");
             }
             this.wc.DownloadFileAsync(new Uri("http://www.updateserver.example/downloads/Updater.exe"), pfadEigeneDateien + @"\PC-Steuerung\updater.exe");
-            return;
         }
 
         private void DownloadCompleted(object sender, AsyncCompletedEventArgs e)
